@@ -22,7 +22,7 @@ internal sealed class _SmallBasicProgram
 
 	private static global::Microsoft.SmallBasic.Library.Primitive order;
 
-	private static global::Microsoft.SmallBasic.Library.Primitive pp;
+	private static global::Microsoft.SmallBasic.Library.Primitive mark;
 
 	internal static void _Main()
 	{
@@ -96,15 +96,15 @@ internal sealed class _SmallBasicProgram
 					answer = global::Microsoft.SmallBasic.Library.TextWindow.ReadNumber();
 					if (global::Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(answer == product))
 					{
-						pp = "+";
+						mark = "+";
 					}
 					else
 					{
-						pp = "-";
+						mark = "-";
 					}
 					// The log line is written before the on-screen feedback and records the answer
 					// as typed, marked + or -.
-					global::Microsoft.SmallBasic.Library.File.AppendContents("c:\\обучалка.log", i + ") " + left + " x " + right + " = " + answer + "  " + pp);
+					global::Microsoft.SmallBasic.Library.File.AppendContents("c:\\обучалка.log", i + ") " + left + " x " + right + " = " + answer + "  " + mark);
 					if (global::Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(answer == product))
 					{
 						global::Microsoft.SmallBasic.Library.TextWindow.WriteLine("Правильно!");
@@ -123,13 +123,13 @@ internal sealed class _SmallBasicProgram
 					answer = global::Microsoft.SmallBasic.Library.TextWindow.ReadNumber();
 					if (global::Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(answer == product))
 					{
-						pp = "+";
+						mark = "+";
 					}
 					else
 					{
-						pp = "-";
+						mark = "-";
 					}
-					global::Microsoft.SmallBasic.Library.File.AppendContents("c:\\обучалка.log", i + ") " + right + " x " + left + " = " + answer + "  " + pp);
+					global::Microsoft.SmallBasic.Library.File.AppendContents("c:\\обучалка.log", i + ") " + right + " x " + left + " = " + answer + "  " + mark);
 					if (global::Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(answer == product))
 					{
 						global::Microsoft.SmallBasic.Library.TextWindow.WriteLine("Правильно!");
