@@ -1,6 +1,6 @@
 /// <summary>
 /// Runs the whole drill from _Main. All state lives in static Primitive fields, so values such as
-/// answer and prav carry over from one session to the next unless they are reset.
+/// answer and correct carry over from one session to the next unless they are reset.
 /// </summary>
 internal sealed class _SmallBasicProgram
 {
@@ -10,7 +10,7 @@ internal sealed class _SmallBasicProgram
 
 	private static global::Microsoft.SmallBasic.Library.Primitive total;
 
-	private static global::Microsoft.SmallBasic.Library.Primitive prav;
+	private static global::Microsoft.SmallBasic.Library.Primitive correct;
 
 	private static global::Microsoft.SmallBasic.Library.Primitive i;
 
@@ -59,9 +59,9 @@ internal sealed class _SmallBasicProgram
 			}
 			global::Microsoft.SmallBasic.Library.TextWindow.WriteLine("Сколько примеров?");
 			total = global::Microsoft.SmallBasic.Library.TextWindow.ReadNumber();
-			// The correct-answer count is reset for each session, because prav is a static field
+			// The correct-answer count is reset for each session, because it is a static field
 			// shared across sessions.
-			prav = 0.0;
+			correct = 0.0;
 			// Every session appends its header to the same fixed log file. Earlier sessions are
 			// never overwritten.
 			global::Microsoft.SmallBasic.Library.File.AppendContents("c:\\обучалка.log", "Дата: " + global::Microsoft.SmallBasic.Library.Clock.Day + "/" + global::Microsoft.SmallBasic.Library.Clock.Month + "/" + global::Microsoft.SmallBasic.Library.Clock.Year + ", " + global::Microsoft.SmallBasic.Library.Clock.WeekDay + ".");
@@ -108,7 +108,7 @@ internal sealed class _SmallBasicProgram
 					if (global::Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(answer == product))
 					{
 						global::Microsoft.SmallBasic.Library.TextWindow.WriteLine("Правильно!");
-						prav += 1.0;
+						correct += 1.0;
 					}
 					else
 					{
@@ -133,7 +133,7 @@ internal sealed class _SmallBasicProgram
 					if (global::Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(answer == product))
 					{
 						global::Microsoft.SmallBasic.Library.TextWindow.WriteLine("Правильно!");
-						prav += 1.0;
+						correct += 1.0;
 					}
 					else
 					{
@@ -145,9 +145,9 @@ internal sealed class _SmallBasicProgram
 			global::Microsoft.SmallBasic.Library.File.AppendContents("c:\\обучалка.log", "Время: " + global::Microsoft.SmallBasic.Library.Clock.Hour + ":" + global::Microsoft.SmallBasic.Library.Clock.Minute + ":" + global::Microsoft.SmallBasic.Library.Clock.Second + "." + global::Microsoft.SmallBasic.Library.Clock.Millisecond);
 			// The grade is the fraction correct scaled to 5 and rounded up. For example, 7 correct
 			// out of 10 gives 3.5, which becomes 4. With no correct answers it is 0.
-			global::Microsoft.SmallBasic.Library.File.AppendContents("c:\\обучалка.log", "Решено " + total + " примеров. Из них " + prav + " - правильно. Ошибок - " + (total - prav) + ". Оценка - " + global::Microsoft.SmallBasic.Library.Math.Ceiling(prav * 5.0 / total) + ".");
+			global::Microsoft.SmallBasic.Library.File.AppendContents("c:\\обучалка.log", "Решено " + total + " примеров. Из них " + correct + " - правильно. Ошибок - " + (total - correct) + ". Оценка - " + global::Microsoft.SmallBasic.Library.Math.Ceiling(correct * 5.0 / total) + ".");
 			global::Microsoft.SmallBasic.Library.File.AppendContents("c:\\обучалка.log", "");
-			global::Microsoft.SmallBasic.Library.TextWindow.WriteLine("Решено " + total + " примеров. Из них " + prav + " - правильно. Ошибок - " + (total - prav) + ". Оценка - " + global::Microsoft.SmallBasic.Library.Math.Ceiling(prav * 5.0 / total) + ".");
+			global::Microsoft.SmallBasic.Library.TextWindow.WriteLine("Решено " + total + " примеров. Из них " + correct + " - правильно. Ошибок - " + (total - correct) + ". Оценка - " + global::Microsoft.SmallBasic.Library.Math.Ceiling(correct * 5.0 / total) + ".");
 			global::Microsoft.SmallBasic.Library.TextWindow.WriteLine(" ");
 			global::Microsoft.SmallBasic.Library.TextWindow.WriteLine("Заканчиваем? (да/нет)");
 			// The question asks whether to stop, so the loop below repeats only when one of the
