@@ -170,7 +170,7 @@ public sealed class ProgramTests : IDisposable
 		}
 		Answer("Заканчиваем? (да/нет)", "да");
 		End();
-		string first = System.IO.File.ReadAllText(LogFile());
+		string first = File.ReadAllText(LogFile());
 		Assert.EndsWith("c:\\обучалка.log", LogFile());
 		Assert.Matches(@"^Дата: \d+/\d+/\d{4}, \w+\.\nВремя: \d+:\d+:\d+\.\d+\nСчитаем умножение на 4 \(0 - вся таблица\)\nПримеров - 16\n\n" + problems
 			+ @"\nВремя: \d+:\d+:\d+\.\d+\nРешено 16 примеров. Из них 8 - правильно. Ошибок - 8. Оценка - 3.\n\n$", first);
@@ -179,7 +179,7 @@ public sealed class ProgramTests : IDisposable
 		Answer(Table, "5");
 		Answer("Сколько примеров?", "0");
 		End();
-		string both = System.IO.File.ReadAllText(LogFile());
+		string both = File.ReadAllText(LogFile());
 		Assert.StartsWith(first, both);
 		Assert.Contains("Считаем умножение на 5 (0 - вся таблица)\nПримеров - 0\n", both.Substring(first.Length));
 	}
